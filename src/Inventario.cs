@@ -1,0 +1,113 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class Inventario : MonoBehaviour {
+    
+    public List<GameObject> itens;
+    public List<RawImage> itensUI;
+    public GameObject handEmpty;
+    public GameObject selectectItem;
+    public GameObject cenoura;
+    public int dinheiro = 100;
+    public Text dinheiroUI;
+    public GameObject ItemToadd;
+
+    void Start() {
+        AddItem(ItemToadd);
+    }
+
+    void Update() {
+       dinheiroUI.text = dinheiro.ToString();
+       if (Input.GetKeyDown(KeyCode.Alpha1)) {
+            selecionarItem(0);
+            Debug.Log("um");
+        }
+       else if (Input.GetKeyDown(KeyCode.Alpha2)) {
+            selecionarItem(1);
+        }
+       else if (Input.GetKeyDown(KeyCode.Alpha3)) {
+            selecionarItem(2);
+        }
+       else if (Input.GetKeyDown(KeyCode.Alpha4)) {
+            selecionarItem(3);
+        }
+       else if (Input.GetKeyDown(KeyCode.Alpha5)) {
+            selecionarItem(4);
+        }
+       else if (Input.GetKeyDown(KeyCode.Alpha6)) {
+            selecionarItem(5);
+        }
+       else if (Input.GetKeyDown(KeyCode.Alpha7)) {
+            selecionarItem(6);
+        }
+       else if (Input.GetKeyDown(KeyCode.Alpha8)) {
+            selecionarItem(7);
+        }
+       else if (Input.GetKeyDown(KeyCode.Alpha9)) {
+            selecionarItem(8);
+        }
+       else if (Input.GetKeyDown(KeyCode.Alpha0)) {
+            selecionarItem(9);
+        }
+    }
+
+    /// <summary>
+    /// An index beyond the held items falls into the outer catch and leaves the hand empty; the old
+    /// hand object is always destroyed first.
+    /// </summary>
+    public void selecionarItem(int i) {
+        try {
+            try {
+                // The inner try makes an empty hand harmless.
+                Destroy(handEmpty.transform.GetChild(0).gameObject);
+
+            } catch {}
+            selectectItem = itens[i];
+            Instantiate(selectectItem, handEmpty.transform.position, handEmpty.transform.rotation, handEmpty.transform);
+
+        } catch {
+            try {
+                Destroy(handEmpty.transform.GetChild(0).gameObject);
+
+            } catch {}
+            selectectItem = null;
+        }
+    }
+    /// <summary>
+    /// A prefab without an Item, or with no UI slot left, is logged and not shown; the add to the
+    /// list may already have happened.
+    /// </summary>
+    public void AddItem(GameObject Item) {
+        try
+        {   
+            Item _item = Item.GetComponent<Item>();
+            itens.Add(Item);
+            // The UI slot follows the list index, so slot i always shows item i.
+            itensUI[itens.IndexOf(Item)].texture = _item.getPreview();
+        }
+        catch
+        {
+            Debug.Log("Não é um item"); 
+        }
+    }
+    /// <summary>
+    /// Only the first matching entry is removed; the slots after it keep their old textures while
+    /// the list shifts down.
+    /// </summary>
+    public void RemoveItem(GameObject Item){
+        foreach (GameObject i in itens){
+            if(i == Item){
+                 itensUI[itens.IndexOf(i)].texture = null;
+                 itens.Remove(i);
+                 break;
+            }
+        }
+    }
+    public void adicionarDinheiro(int valor){
+        dinheiro += valor;
+    }
+    public void removerDinheiro(int valor){
+        dinheiro -= valor;
+    }
+}
