@@ -1,0 +1,104 @@
+using UnityEngine;
+
+/// <summary>
+/// Walks to the nearest barricade of the current level, or to the player once none is left or
+/// the zombie is inside the level zone. A placed construction in reach is struck before anything
+/// else.
+/// </summary>
+public class ZombieAI : MonoBehaviour
+{
+    public float danoAconstrucao;
+    public float danoBarricada;
+    public float danoPlayer;
+    public float alcance;
+    public float intervaloAtaque;
+    private float ataqueTimer;
+    private UnityEngine.AI.NavMeshAgent agente;
+
+    void Start()
+    {
+        agente = GetComponent<UnityEngine.AI.NavMeshAgent>();
+    }
+
+    void Update()
+    {
+        if (MatchController.instance.gameOver)
+        {
+            return;
+        }
+
+        ataqueTimer += Time.deltaTime;
+
+        Level level = Ordas.instance.LevelAtual();
+        BarricadaDeFase alvo = null;
+        if (!level.ImInsideYou(gameObject.GetInstanceID()))
+        {
+            float menorDistancia = Mathf.Infinity;
+            foreach (BarricadaDeFase b in level.barricadas)
+            {
+                // Destroyed barricades can still be listed until they are removed.
+                if (b != null)
+                {
+                    float distancia = Vector3.Distance(transform.position, b.transform.position);
+                    if (distancia < menorDistancia)
+                    {
+                        menorDistancia = distancia;
+                        alvo = b;
+                    }
+                }
+            }
+        }
+
+        bool playerVivo = PlayerStatus.instance != null && PlayerStatus.instance.isAlive;
+
+        if (alvo != null)
+        {
+            agente.SetDestination(alvo.transform.position);
+        }
+        else if (playerVivo)
+        {
+            agente.SetDestination(Player.instance.transform.position);
+        }
+
+        if (ataqueTimer >= intervaloAtaque)
+        {
+            ConstrucaoInstance construcao = ConstrucaoNoAlcance();
+            if (construcao != null)
+            {
+                construcao.Hit(danoAconstrucao);
+                ataqueTimer = 0;
+            }
+            else if (alvo != null)
+            {
+                if (Vector3.Distance(transform.position, alvo.transform.position) <= alcance)
+                {
+                    alvo.Hit(danoBarricada, transform);
+                    ataqueTimer = 0;
+                }
+            }
+            else if (playerVivo)
+            {
+                if (Vector3.Distance(transform.position, Player.instance.transform.position) <= alcance)
+                {
+                    PlayerStatus.instance.Dano(danoPlayer, transform);
+                    ataqueTimer = 0;
+                }
+            }
+        }
+    }
+
+    ConstrucaoInstance ConstrucaoNoAlcance()
+    {
+        Collider[] colliders = Physics.OverlapSphere(transform.position, alcance, 1 << LayerMask.NameToLayer("Construction"));
+        foreach (Collider item in colliders)
+        {
+            // Previews still being placed are ignored.
+            ConstrucaoInstance construcao = item.GetComponentInParent<ConstrucaoInstance>();
+            if (construcao != null && !construcao.instancingMode)
+            {
+                return construcao;
+            }
+        }
+        return null;
+    }
+}
