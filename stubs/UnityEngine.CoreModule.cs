@@ -27,6 +27,9 @@ namespace UnityEngine
         public static Action<string> log = Console.WriteLine;
         public const float frameTime = 1f / 60f;
 
+        /// <summary>The live objects of the loaded scenes, in creation order.</summary>
+        public static IEnumerable<GameObject> Objects { get { return objects.Where(o => !o.destroyed).ToList(); } }
+
         public static void RegisterScene(string name, Action builder) { builders[name] = builder; }
         public static bool HasScene(string name) { return builders.ContainsKey(name); }
 
@@ -240,13 +243,14 @@ namespace UnityEngine
             go.transform.root.gameObject.dontDestroy = true;
         }
 
-        public static T FindObjectOfType<T>() where T : Object
+        public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
+        public static Object FindObjectOfType(Type type)
         {
             foreach (GameObject go in Engine.objects)
             {
                 if (go.destroyed || !go.activeInHierarchy) continue;
-                if (typeof(T) == typeof(GameObject)) return go as T;
-                foreach (Component c in go.components) if (c is T t && !c.destroyed) return t;
+                if (type == typeof(GameObject)) return go;
+                foreach (Component c in go.components) if (type.IsInstanceOfType(c) && !c.destroyed) return c;
             }
             return null;
         }
