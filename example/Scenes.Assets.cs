@@ -38,6 +38,27 @@ public static partial class Scenes
         return a;
     }
 
+    /// <summary>The saved inventory (kept across scenes): two weapons and three constructions owned and equipped.</summary>
+    static Inv.Inventory Inventory()
+    {
+        var inventory = Obj("Inventory").AddComponent<Inv.Inventory>();
+        int[] weaponPrices = { 0, 500, 1500, 3000 };
+        int[] constructionPrices = { 0, 0, 0, 2000 };
+        foreach (Arma arma in Weapons())
+        {
+            var item = new Inv.ArmasItem { arma = arma, price = weaponPrices[arma.index] };
+            if (arma.index < 2) { item.status = Inv.Inventory.ItemStatus.equiped; item.equipedSlot = arma.index + 1; }
+            inventory.armas.Add(item);
+        }
+        foreach (Construcao construcao in Constructions())
+        {
+            var item = new Inv.ConstructionItem { construcao = construcao, price = constructionPrices[construcao.index] };
+            if (construcao.index < 3) { item.status = Inv.Inventory.ItemStatus.equiped; item.equipedSlot = construcao.index + 1; }
+            inventory.construcoes.Add(item);
+        }
+        return inventory;
+    }
+
     /// <summary>The four defences: barbed wire, bear trap, mine and turret.</summary>
     public static List<Construcao> Constructions()
     {
