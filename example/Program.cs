@@ -63,9 +63,9 @@ public class Host
                 case "quit": return false;
                 case "wait": Engine.RunSeconds(Number(words[1])); break;
                 case "call": Call(words[1], words.Skip(2).ToArray()); break;
-                case "click": Click(words[1]); break;
-                case "press": Press(words[1], true); break;
-                case "release": Press(words[1], false); break;
+                case "click": Click(Rest(words)); break;
+                case "press": Press(Rest(words), true); break;
+                case "release": Press(Rest(words), false); break;
                 case "axis": CrossPlatformInputManager.SetAxis(string.Join(" ", words.Skip(1).Take(words.Length - 2)), Number(words[words.Length - 1])); break;
                 case "mouse": Mouse(words); break;
                 case "get": output.WriteLine(words[1] + " = " + Show(Get(words[1]))); break;
@@ -80,6 +80,8 @@ public class Host
         }
         return !Engine.quitRequested;
     }
+
+    static string Rest(string[] words) { return string.Join(" ", words.Skip(1)); }
 
     static float Number(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
 

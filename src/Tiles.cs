@@ -59,6 +59,8 @@ public class Tiles : MonoBehaviour
     {
         Tile tile = new Tile();
 
+        // The last tile is added once; the calls of the cliff walk that follow add no tile.
+        if (tiles.Count == 0 || tiles[tiles.Count - 1].tilePosition != lastTile)
         try
         {
             tile.tilePosition = tileindex;

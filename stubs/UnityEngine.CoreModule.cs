@@ -150,6 +150,17 @@ namespace UnityEngine
             destroyQueue.Add((target, Time.time + t));
         }
 
+        internal static bool DestroyedThisFrame(GameObject go)
+        {
+            foreach (var entry in destroyQueue)
+            {
+                if (entry.time > Time.time) continue;
+                GameObject target = entry.target as GameObject;
+                if (target != null && go.transform.IsChildOf(target.transform)) return true;
+            }
+            return false;
+        }
+
         static void ProcessDestroyQueue()
         {
             foreach (var entry in destroyQueue.ToList())

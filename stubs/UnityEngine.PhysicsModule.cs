@@ -126,26 +126,23 @@ namespace UnityEngine
             }
         }
 
-        static bool Overlap(Collider a, Collider b)
-        {
-            Vector3 amin = a.Min, amax = a.Max, bmin = b.Min, bmax = b.Max;
-            return amin.x <= bmax.x && amax.x >= bmin.x && amin.y <= bmax.y && amax.y >= bmin.y && amin.z <= bmax.z && amax.z >= bmin.z;
-        }
-
         /// <summary>Sends OnTriggerEnter/OnTriggerExit for trigger pairs that started or stopped overlapping.</summary>
         internal static void UpdateTriggers()
         {
-            List<Collider> all = Colliders(AllLayers).ToList();
+            // Objects destroyed this frame are gone before the physics sees them again.
+            var all = Colliders(AllLayers).Where(c => !Engine.DestroyedThisFrame(c.gameObject))
+                .Select(c => (c, rb: c.attachedRigidbody != null, min: c.Min, max: c.Max)).ToList();
             var now = new HashSet<(Collider, Collider)>();
             for (int i = 0; i < all.Count; i++)
             {
                 for (int j = i + 1; j < all.Count; j++)
                 {
-                    Collider a = all[i], b = all[j];
-                    if (!a.isTrigger && !b.isTrigger) continue;
-                    if (a.attachedRigidbody == null && b.attachedRigidbody == null) continue;
-                    if (a.gameObject == b.gameObject) continue;
-                    if (Overlap(a, b)) now.Add((a, b));
+                    var a = all[i];
+                    var b = all[j];
+                    if (!a.c.isTrigger && !b.c.isTrigger) continue;
+                    if (!a.rb && !b.rb) continue;
+                    if (a.c.gameObject == b.c.gameObject) continue;
+                    if (a.min.x <= b.max.x && a.max.x >= b.min.x && a.min.y <= b.max.y && a.max.y >= b.min.y && a.min.z <= b.max.z && a.max.z >= b.min.z) now.Add((a.c, b.c));
                 }
             }
             var previous = touching;

@@ -8,9 +8,11 @@ namespace UnityEngine.Events
 {
     public delegate void UnityAction();
 
+    /// <summary>Serializable as in Unity: Instantiate gives each copy its own event with the listeners it had.</summary>
+    [System.Serializable]
     public class UnityEvent
     {
-        readonly List<UnityAction> listeners = new List<UnityAction>();
+        List<UnityAction> listeners = new List<UnityAction>();
         public void AddListener(UnityAction call) { listeners.Add(call); }
         public void RemoveListener(UnityAction call) { listeners.Remove(call); }
         public void RemoveAllListeners() { listeners.Clear(); }
@@ -48,7 +50,7 @@ namespace UnityEngine.UI
 
     public class Button : Selectable
     {
-        public class ButtonClickedEvent : Events.UnityEvent { }
+        [System.Serializable] public class ButtonClickedEvent : Events.UnityEvent { }
         public ButtonClickedEvent onClick = new ButtonClickedEvent();
     }
 
