@@ -84,19 +84,20 @@ namespace Inv
 
         public void EquipWeapon(int slot, ArmasItem item)
         {
-            if (GetEquipedWeapon(slot, out ArmasItem anterior))
-            {
-                anterior.status = ItemStatus.notEquiped;
-                anterior.equipedSlot = 0;
-            }
-            item.status = ItemStatus.equiped;
-            item.equipedSlot = slot;
-            SaveSystem.SaveGame(this);
+            GetEquipedWeapon(slot, out ArmasItem anterior);
+            Equip(slot, item, anterior);
         }
 
         public void EquipConstruction(int slot, ConstructionItem item)
         {
-            if (GetEquipedConsruction(slot, out ConstructionItem anterior))
+            GetEquipedConsruction(slot, out ConstructionItem anterior);
+            Equip(slot, item, anterior);
+        }
+
+        // The item that held the slot before is left unequipped.
+        void Equip(int slot, Item item, Item anterior)
+        {
+            if (anterior != null)
             {
                 anterior.status = ItemStatus.notEquiped;
                 anterior.equipedSlot = 0;
@@ -108,30 +109,18 @@ namespace Inv
 
         public bool GetEquipedWeapon(int slot, out ArmasItem item)
         {
-            foreach (ArmasItem armasItem in armas)
-            {
-                if (armasItem.status == ItemStatus.equiped && armasItem.equipedSlot == slot)
-                {
-                    item = armasItem;
-                    return true;
-                }
-            }
-            item = null;
-            return false;
+            return GetEquiped(armas, slot, out item);
         }
 
         public bool GetEquipedConsruction(int slot, out ConstructionItem item)
         {
-            foreach (ConstructionItem construcaoItem in construcoes)
-            {
-                if (construcaoItem.status == ItemStatus.equiped && construcaoItem.equipedSlot == slot)
-                {
-                    item = construcaoItem;
-                    return true;
-                }
-            }
-            item = null;
-            return false;
+            return GetEquiped(construcoes, slot, out item);
+        }
+
+        static bool GetEquiped<T>(List<T> itens, int slot, out T item) where T : Item
+        {
+            item = itens.Find(i => i.status == ItemStatus.equiped && i.equipedSlot == slot);
+            return item != null;
         }
 
         public void UnequipItem(Item item)
