@@ -287,6 +287,8 @@ public class GameUI : MonoBehaviour
                 else if (MatchController.instance.gameOverReason == 3)
                 {
                     winScreen.SetActive(true);
+                    // A win never sets deathOver, so its results are written here.
+                    EscreverResultadoFinal();
                 }
 
             }

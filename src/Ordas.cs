@@ -142,7 +142,8 @@ public class Ordas : MonoBehaviour {
             
         }
         if (ordaQueued && !retreating) {
-            if (ordaAtual < ordas.Count) {
+            // The wave about to spawn is ordaAtual itself only for the first one.
+            if ((startWave ? ordaAtual : ordaAtual + 1) < ordas.Count) {
                 preparacaoTimer += Time.deltaTime;
                 if (preparacaoTimer > preparacaoTime) {
                     ordaQueued = false;

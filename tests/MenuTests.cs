@@ -38,11 +38,8 @@ public class MenuTests
         Assert.Equal("Teste", Engine.sceneName);
         Assert.Equal(1, SceneLoader.instance.selectedLevel);
         Assert.Equal(9, SceneLoader.instance.selectedDelay);
-        if (MatchController.instance != null)
-        {
-            Assert.Equal(2, MatchController.instance.levelStart);
-            Assert.Equal(9, MatchController.instance.preparationTime);
-        }
+        Assert.Equal(2, MatchController.instance.levelStart);
+        Assert.Equal(9, MatchController.instance.preparationTime);
     }
 
     [Fact]
