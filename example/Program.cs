@@ -54,8 +54,8 @@ public class Host
     /// <summary>Runs one command; false once the program should end.</summary>
     public bool Execute(string line)
     {
-        string[] words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
-        if (words.Length == 0 || words[0].StartsWith("#")) return true;
+        string[] words = line.Split('#')[0].Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        if (words.Length == 0) return true;
         try
         {
             switch (words[0])
