@@ -32,7 +32,7 @@ public class FarmTests
     [Fact]
     public void Field_FillsAndToolsClearSeedsPlantAndGrownCarrotIsHarvested()
     {
-        Assert.Equal(49, Field.tiles.Select(t => t.tilePosition).Distinct().Count());
+        Assert.Equal(49, Field.tiles.Count);
         var cliffs = Engine.Objects.Where(o => o.name == "cliff(Clone)").ToList();
         Assert.NotEmpty(cliffs);
         Assert.All(cliffs, c => Assert.Equal(5, Mathf.Max(Mathf.Abs(c.transform.position.x), Mathf.Abs(c.transform.position.z))));

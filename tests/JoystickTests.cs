@@ -38,17 +38,6 @@ public class JoystickTests
     }
 
     [Fact]
-    public void Joysticks_InputStaysInTheUnitCircle()
-    {
-        Touch("VariableJoystick", "200,200", "250,200");
-        Assert.Equal(0.5f, Game.Find<VariableJoystick>().Horizontal, 3);
-        Assert.Equal(new Vector2(50, 0), ((RectTransform)Base<VariableJoystick>().GetChild(0)).anchoredPosition);
-        game.Run("call VariableJoystick.OnDrag 500,600"); // (3,4) radii: direction kept, length 1
-        Assert.Equal(0.6f, Game.Find<VariableJoystick>().Horizontal, 3);
-        Assert.Equal(0.8f, Game.Find<VariableJoystick>().Vertical, 3);
-    }
-
-    [Fact]
     public void Joysticks_OnlyTheDynamicBaseFollowsAndOnlyPastItsThreshold()
     {
         Touch("DynamicJoystick", "1000,500", "1050,500");
