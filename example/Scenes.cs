@@ -171,7 +171,7 @@ public static class Scenes
         return Prefab(name, root =>
         {
             GameObject go = Obj("bullet", root.transform);
-            go.AddComponent<Rigidbody>().useGravity = false;
+            go.AddComponent<Rigidbody>();
             Box(go, Vector3.one * 0.1f);
             Bullet b = go.AddComponent<Bullet>();
             b.hitTargets = Mask("Enemy");

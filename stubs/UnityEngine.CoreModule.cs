@@ -81,10 +81,8 @@ namespace UnityEngine
         /// <summary>One frame: Start, FixedUpdate steps, Update, coroutines, LateUpdate, triggers, Destroy, scene loads.</summary>
         public static void Frame()
         {
-            Time.unscaledDeltaTime = frameTime;
             Time.deltaTime = frameTime * Time.timeScale;
             Time.time += Time.deltaTime;
-            Time.frameCount++;
 
             StartPending();
             fixedAccumulator += Time.deltaTime;
@@ -433,8 +431,6 @@ namespace UnityEngine
             if (value && !Engine.Loading && !isPrefab) AwakeComponents();
         }
 
-        public bool CompareTag(string t) { return tag == t; }
-
         internal void AwakeComponents()
         {
             if (!activeInHierarchy) return;
@@ -500,7 +496,6 @@ namespace UnityEngine
         public T GetComponentInChildren<T>(bool includeInactive = false) { return owner.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return owner.GetComponentsInChildren<T>(includeInactive); }
         public T GetComponentInParent<T>() { return owner.GetComponentInParent<T>(); }
-        public bool CompareTag(string t) { return owner.tag == t; }
     }
 
     public class Behaviour : Component
@@ -544,8 +539,6 @@ namespace UnityEngine
             c.Step();
             return c;
         }
-
-        public void StopAllCoroutines() { Engine.coroutines.RemoveAll(c => c.owner == this); }
 
         public static void print(object message) { Debug.Log(message); }
     }
@@ -630,7 +623,6 @@ namespace UnityEngine
             if (p != null) p.children.Add(this);
         }
 
-        public void SetParent(Transform p) { SetParent(p, true); }
         public void SetParent(Transform p, bool worldPositionStays)
         {
             Vector3 pos = position;
@@ -660,7 +652,6 @@ namespace UnityEngine
         }
 
         public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-        public Vector3 localEulerAngles { get { return localRotationInternal.eulerAngles; } set { localRotationInternal = Quaternion.Euler(value); } }
         public Vector3 forward { get { return rotation * Vector3.forward; } }
         public Vector3 right { get { return rotation * Vector3.right; } }
         public Vector3 up { get { return rotation * Vector3.up; } }
@@ -690,7 +681,6 @@ namespace UnityEngine
             position += relativeTo == Space.Self ? TransformDirection(translation) : translation;
         }
 
-        public void Rotate(Vector3 eulers) { localRotationInternal = localRotationInternal * Quaternion.Euler(eulers); }
         public void Rotate(Vector3 axis, float angle) { localRotationInternal = localRotationInternal * Quaternion.AngleAxis(angle, axis); }
 
         public bool IsChildOf(Transform p)
@@ -698,8 +688,6 @@ namespace UnityEngine
             for (Transform t = this; t != null; t = t.parentInternal) if (t == p) return true;
             return false;
         }
-
-        public Transform Find(string n) { return children.FirstOrDefault(c => c.name == n); }
     }
 
     public class RectTransform : Transform
@@ -712,24 +700,21 @@ namespace UnityEngine
     {
         public static float time;
         public static float deltaTime = Engine.frameTime;
-        public static float unscaledDeltaTime = Engine.frameTime;
         public static float fixedDeltaTime = 0.02f;
         public static float timeScale = 1;
-        public static int frameCount;
     }
 
     public static class Debug
     {
         public static void Log(object message) { Engine.log?.Invoke(message == null ? "Null" : message.ToString()); }
         public static void LogWarning(object message) { Log(message); }
-        public static void LogError(object message) { Log(message); }
         public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
     }
 
     public enum KeyCode
     {
         None, Alpha0, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        UpArrow, DownArrow, RightArrow, LeftArrow, Escape, Space, Return, Mouse0
+        UpArrow, DownArrow, RightArrow, LeftArrow, Mouse0
     }
 
     /// <summary>Keys and mouse button 0, set by the host between frames; "down" and "up" last one frame.</summary>
@@ -740,7 +725,6 @@ namespace UnityEngine
 
         public static bool GetKey(KeyCode key) { return held.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
-        public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
         public static bool GetMouseButton(int button) { return button == 0 && held.Contains(KeyCode.Mouse0); }
         public static bool GetMouseButtonDown(int button) { return button == 0 && down.Contains(KeyCode.Mouse0); }
         public static bool GetMouseButtonUp(int button) { return button == 0 && up.Contains(KeyCode.Mouse0); }
@@ -848,7 +832,6 @@ namespace UnityEngine
     {
         readonly Vector3[] positions = new Vector3[2];
         public void SetPosition(int index, Vector3 position) { positions[index] = position; }
-        public Vector3 GetPosition(int index) { return positions[index]; }
     }
 
     public class Animator : Behaviour
@@ -875,11 +858,9 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public bool loop;
-        public bool isPlaying { get; private set; }
         public AudioClip lastPlayed { get; private set; }
-        public void Play() { isPlaying = clip != null; lastPlayed = clip; }
+        public void Play() { lastPlayed = clip; }
         public void PlayOneShot(AudioClip oneShot) { lastPlayed = oneShot; }
-        public void Stop() { isPlaying = false; }
     }
 
     public struct Color
@@ -889,7 +870,6 @@ namespace UnityEngine
         public static Color white { get { return new Color(1, 1, 1); } }
         public static Color gray { get { return new Color(0.5f, 0.5f, 0.5f); } }
         public static Color blue { get { return new Color(0, 0, 1); } }
-        public static Color red { get { return new Color(1, 0, 0); } }
         public static bool operator ==(Color a, Color b) { return a.r == b.r && a.g == b.g && a.b == b.b && a.a == b.a; }
         public static bool operator !=(Color a, Color b) { return !(a == b); }
         public override string ToString() { return string.Format("RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a); }
@@ -906,8 +886,6 @@ namespace UnityEngine
         public static float Abs(float f) { return Math.Abs(f); }
         public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
         public static float Clamp(float v, float min, float max) { return v < min ? min : v > max ? max : v; }
-        public static float Clamp01(float v) { return Clamp(v, 0, 1); }
-        public static float Min(float a, float b) { return a < b ? a : b; }
         public static float Max(float a, float b) { return a > b ? a : b; }
     }
 
@@ -919,7 +897,6 @@ namespace UnityEngine
         public static float Range(float min, float max) { return min + (float)rng.NextDouble() * (max - min); }
         /// <summary>Int range: max exclusive (min when max &lt;= min).</summary>
         public static int Range(int min, int max) { return max <= min ? min : rng.Next(min, max); }
-        public static float value { get { return (float)rng.NextDouble(); } }
     }
 
     public struct Vector2
@@ -927,7 +904,6 @@ namespace UnityEngine
         public float x, y;
         public Vector2(float x, float y) { this.x = x; this.y = y; }
         public static Vector2 zero { get { return new Vector2(0, 0); } }
-        public static Vector2 one { get { return new Vector2(1, 1); } }
         public float magnitude { get { return Mathf.Sqrt(x * x + y * y); } }
         public float sqrMagnitude { get { return x * x + y * y; } }
         public Vector2 normalized { get { float m = magnitude; return m > 1e-5f ? new Vector2(x / m, y / m) : zero; } }
@@ -938,7 +914,6 @@ namespace UnityEngine
         public static Vector2 operator *(float d, Vector2 a) { return new Vector2(a.x * d, a.y * d); }
         public static Vector2 operator *(Vector2 a, Vector2 b) { return new Vector2(a.x * b.x, a.y * b.y); }
         public static Vector2 operator /(Vector2 a, float d) { return new Vector2(a.x / d, a.y / d); }
-        public static Vector2 operator /(Vector2 a, Vector2 b) { return new Vector2(a.x / b.x, a.y / b.y); }
         public static bool operator ==(Vector2 a, Vector2 b) { return (a - b).sqrMagnitude < 1e-10f; }
         public static bool operator !=(Vector2 a, Vector2 b) { return !(a == b); }
         public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0); }
@@ -950,15 +925,11 @@ namespace UnityEngine
     {
         public float x, y, z;
         public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
-        public Vector3(float x, float y) { this.x = x; this.y = y; z = 0; }
         public static Vector3 zero { get { return new Vector3(0, 0, 0); } }
         public static Vector3 one { get { return new Vector3(1, 1, 1); } }
         public static Vector3 up { get { return new Vector3(0, 1, 0); } }
-        public static Vector3 down { get { return new Vector3(0, -1, 0); } }
         public static Vector3 forward { get { return new Vector3(0, 0, 1); } }
-        public static Vector3 back { get { return new Vector3(0, 0, -1); } }
         public static Vector3 right { get { return new Vector3(1, 0, 0); } }
-        public static Vector3 left { get { return new Vector3(-1, 0, 0); } }
         public float magnitude { get { return Mathf.Sqrt(x * x + y * y + z * z); } }
         public float sqrMagnitude { get { return x * x + y * y + z * z; } }
         public Vector3 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }

@@ -34,11 +34,8 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Vector3 point;
-        public Vector3 normal;
-        public float distance;
         public Collider collider;
         public Transform transform { get { return collider == null ? null : (collider.attachedRigidbody != null ? collider.attachedRigidbody.transform : collider.transform); } }
-        public Rigidbody rigidbody { get { return collider?.attachedRigidbody; } }
     }
 
     public class Collision { }
@@ -82,7 +79,6 @@ namespace UnityEngine
         public float mass = 1;
         public float drag;
         public bool isKinematic;
-        public bool useGravity = true;
 
         public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
         public void AddForce(Vector3 force, ForceMode mode)
@@ -216,8 +212,6 @@ namespace UnityEngine
                 Vector3 at = origin + dir * t;
                 Vector3 cmin = c.Min, cmax = c.Max;
                 hitInfo.point = new Vector3(Mathf.Clamp(at.x, cmin.x, cmax.x), Mathf.Clamp(at.y, cmin.y, cmax.y), Mathf.Clamp(at.z, cmin.z, cmax.z));
-                hitInfo.distance = t;
-                hitInfo.normal = -dir;
                 hitInfo.collider = c;
             }
             return hitInfo.collider != null;
@@ -259,7 +253,6 @@ namespace UnityEngine
                 return (closest - position).sqrMagnitude <= radius * radius;
             }).ToArray();
         }
-        public static Collider[] OverlapSphere(Vector3 position, float radius) { return OverlapSphere(position, radius, AllLayers); }
     }
 
     public class Camera : Behaviour
@@ -316,7 +309,6 @@ namespace UnityEngine.AI
     {
         public float speed = 3.5f;
         public float stoppingDistance;
-        public bool isStopped;
         public Vector3 destination { get; set; }
         public bool hasPath { get; private set; }
 
@@ -329,7 +321,7 @@ namespace UnityEngine.AI
                 if (go.destroyed || !go.activeInHierarchy) continue;
                 foreach (NavMeshAgent agent in go.components.OfType<NavMeshAgent>())
                 {
-                    if (!agent.enabled || !agent.hasPath || agent.isStopped) continue;
+                    if (!agent.enabled || !agent.hasPath) continue;
                     Vector3 pos = go.transform.position;
                     var target = new Vector3(agent.destination.x, pos.y, agent.destination.z);
                     if ((target - pos).magnitude <= agent.stoppingDistance) continue;
