@@ -203,12 +203,9 @@ namespace UnityEngine
         internal static void Report(Exception e)
         {
             if (e is TargetInvocationException && e.InnerException != null) e = e.InnerException;
-            if (e is QuitException) throw e;
             Console.Error.WriteLine(e.GetType().Name + ": " + e.Message + " " + e.StackTrace?.Split('\n').FirstOrDefault()?.Trim());
         }
     }
-
-    internal class QuitException : Exception { }
 
     public class MissingReferenceException : Exception
     {
@@ -393,16 +390,8 @@ namespace UnityEngine
         public string tag = "Untagged";
         public int layer;
 
-        public GameObject() : this("New Game Object") { }
-        public GameObject(string name)
-        {
-            this.name = name;
-            var t = new Transform();
-            t.gameObject = this;
-            components.Add(t);
-            Engine.Register(this);
-        }
-        /// <summary>A UI object: its transform is a RectTransform.</summary>
+        public GameObject(string name) : this(name, false) { }
+        /// <summary>A UI object, when rect: its transform is a RectTransform.</summary>
         public GameObject(string name, bool rect)
         {
             this.name = name;
