@@ -131,10 +131,10 @@ namespace UnityEngine
         internal static List<MonoBehaviour> Behaviours()
         {
             var list = new List<MonoBehaviour>();
-            foreach (GameObject go in objects.ToList())
+            foreach (GameObject go in objects)
             {
                 if (go.destroyed || !go.activeInHierarchy) continue;
-                foreach (Component c in go.components.ToList())
+                foreach (Component c in go.components)
                 {
                     if (c is MonoBehaviour mb && mb.enabled && !mb.destroyed) list.Add(mb);
                 }

@@ -112,7 +112,7 @@ namespace UnityEngine
         /// <summary>Moves every non-kinematic body by its velocity.</summary>
         internal static void Step(float dt)
         {
-            foreach (GameObject go in Engine.objects.ToList())
+            foreach (GameObject go in Engine.objects)
             {
                 if (go.destroyed || !go.activeInHierarchy) continue;
                 Rigidbody rb = go.components.OfType<Rigidbody>().FirstOrDefault();
@@ -316,7 +316,7 @@ namespace UnityEngine.AI
 
         internal static void MoveAll(float dt)
         {
-            foreach (GameObject go in Engine.objects.ToList())
+            foreach (GameObject go in Engine.objects)
             {
                 if (go.destroyed || !go.activeInHierarchy) continue;
                 foreach (NavMeshAgent agent in go.components.OfType<NavMeshAgent>())
