@@ -68,6 +68,7 @@ public class Host
                 case "release": Press(Rest(words), false); break;
                 case "axis": CrossPlatformInputManager.SetAxis(string.Join(" ", words.Skip(1).Take(words.Length - 2)), Number(words[words.Length - 1])); break;
                 case "mouse": Mouse(words); break;
+                case "ad": Advertisement.viewerResult = Enum.Parse<ShowResult>(words[1]); break;
                 case "get": output.WriteLine(words[1] + " = " + Show(Get(words[1]))); break;
                 case "ui": Ui(); break;
                 default: output.WriteLine("unknown command: " + words[0]); break;
@@ -137,6 +138,7 @@ public class Host
         Button button = go.GetComponent<Button>();
         if (!button.interactable || !button.enabled) { output.WriteLine(name + " is not interactable"); return; }
         button.onClick.Invoke();
+        Engine.Frame();
     }
 
     static void Press(string name, bool down)
@@ -149,7 +151,8 @@ public class Host
     static void Mouse(string[] words)
     {
         Input.mousePosition = new Vector3(Number(words[1]), Number(words[2]), 0);
-        if (words.Length > 3) Input.SetKey(KeyCode.Mouse0, words[3] == "down");
+        if (words.Length > 3 && words[3] != "ui") Input.SetKey(KeyCode.Mouse0, words[3] == "down");
+        EventSystem.current.pointerOverUI = words[words.Length - 1] == "ui";
     }
 
     /// <summary>Type.member[.member]: a static member, or one of the first active object of Type.</summary>
@@ -185,7 +188,7 @@ public class Host
         return value.ToString();
     }
 
-    /// <summary>Prints what the screen shows: active texts, image fills and buttons.</summary>
+    /// <summary>Prints what the screen shows: active texts, image fills and buttons, the banner and the cursor.</summary>
     void Ui()
     {
         foreach (GameObject go in Engine.Objects.Where(o => o.activeInHierarchy))
@@ -201,5 +204,6 @@ public class Host
             }
         }
         if (Advertisement.Banner.isShowing) output.WriteLine("(banner ad showing)");
+        output.WriteLine("(cursor: " + (Cursor.current == null ? "system" : Cursor.current.name) + ")");
     }
 }

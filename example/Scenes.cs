@@ -434,8 +434,9 @@ public static class Scenes
     }
 
     /// <summary>
-    /// The match. The zombies come from +z; level 0's camp is at z 5, level 1's (the retreat) at z -12. Started
-    /// directly (no saved inventory yet), it first adds what the menu would have left: loader, ads, inventory.
+    /// The match. The zombies come from +z (level 1's also from behind its camp); level 0's camp is at z 5, level 1's
+    /// (the retreat) at z -12. Started directly (no saved inventory yet), it first adds what the menu would have left:
+    /// loader, ads, inventory.
     /// </summary>
     static void Teste()
     {
@@ -474,6 +475,8 @@ public static class Scenes
         ordas.explosionObject = Effect("Explosao");
         ordas.levels = new List<Level> { Level(0, 0, 5), Level(1, 2, -12) };
         ordas.levels[0].barricadas[0].dinamitavel = true;
+        // The last level's zombies may also come from behind its camp, into its zone.
+        ordas.levels[1].zombieSpawnZones.Add(Obj("zombieSpawnZoneBehind", ordas.levels[1].transform, new Vector3(0, 0, -12)).transform);
 
         Construcoes construcoes = Obj("Construcoes").AddComponent<Construcoes>();
         construcoes.layers = Mask("Ground");
@@ -760,8 +763,9 @@ public static class Scenes
     static void Farm()
     {
         // Tools and seeds (Item.index as Tiles and Placeble read it: 0 scythe, 1 pickaxe, 2 axe, 3 carrot seeds) and the harvested carrot.
+        // The seeds cost more than the starting money, so the shop refuses them until something is sold.
         GameObject foice = FarmItem("foice", 0, 50), picareta = FarmItem("picareta", 1, 50), machado = FarmItem("machado", 2, 50);
-        GameObject sementes = FarmItem("sementes", 3, 20), cenoura = FarmItem("cenoura", 4, 30);
+        GameObject sementes = FarmItem("sementes", 3, 150), cenoura = FarmItem("cenoura", 4, 30);
 
         GameObject player = Obj("player", null, new Vector3(0, 0.5f, -4.5f));
         player.AddComponent<Rigidbody>();

@@ -116,6 +116,10 @@ public class MenuUi : MonoBehaviour
             levelLockedText.SetActive(false);
 
             HordeDelayNumberText.text = selectedDelay.ToString();
+
+            levelSelectorMinus.interactable = false;
+            levelSelectorPlus.interactable = levelTexts.Length > 1;
+            HordeDelaySelectorMinus.interactable = true;
         }
         else
         {

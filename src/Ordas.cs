@@ -204,10 +204,10 @@ public class Ordas : MonoBehaviour {
             BarricadaDeFase b = levels[level].barricadas[i];
             if (b.dinamitavel) {
                 removeIndex.Add(levels[level].barricadas.IndexOf(b));
+                explosionObject.transform.position = b.gameObject.transform.position;
                 if (!silently) {
                     Destroy(Instantiate(explosionObject), 10);
                 }
-                explosionObject.transform.position = b.gameObject.transform.position;
                 Destroy(b.gameObject);
 
                 Collider[] colliders = Physics.OverlapSphere(b.transform.position, retreatExplosionRadius, ~LayerMask.NameToLayer("Construction"));

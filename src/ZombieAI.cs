@@ -1,9 +1,10 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Walks to the nearest barricade of the current level, or to the player once none is left or
-/// the zombie is inside the level zone. A placed construction in reach is struck before anything
-/// else.
+/// Walks to the nearest barricade of the current level or one left from the level before, or to
+/// the player once none is left or the zombie is inside the level zone. A placed construction in
+/// reach is struck before anything else.
 /// </summary>
 public class ZombieAI : MonoBehaviour
 {
@@ -33,8 +34,14 @@ public class ZombieAI : MonoBehaviour
         BarricadaDeFase alvo = null;
         if (!level.ImInsideYou(gameObject.GetInstanceID()))
         {
+            // Barricades left standing by the retreat from the level before are targets too.
+            List<BarricadaDeFase> barricadas = new List<BarricadaDeFase>(level.barricadas);
+            if (Ordas.instance.levelAtual > 0)
+            {
+                barricadas.AddRange(Ordas.instance.LevelAnterior().barricadas);
+            }
             float menorDistancia = Mathf.Infinity;
-            foreach (BarricadaDeFase b in level.barricadas)
+            foreach (BarricadaDeFase b in barricadas)
             {
                 // Destroyed barricades can still be listed until they are removed.
                 if (b != null)

@@ -85,37 +85,28 @@ public class FarmTests
     }
 
     [Fact]
-    public void Shop_OpensSellsBuysBackAndCloses()
+    public void Shop_OpensSellsAndBuysOnlyWithTheMoney()
     {
-        GameObject foice = Inv.itens[0];
+        GameObject foice = Inv.itens[0], sementes = Shop.itensCompra[0];
+        int itens = Inv.itens.Count;
         game.Run("call Loja.AbrirLoja");
         Assert.True(Shop.lojaPanel.activeSelf);
         Assert.Same(foice.GetComponent<Item>().preview, Shop.itensUIVenda[0].texture);
         Assert.NotNull(Shop.itensUICompra[0].texture);
+        game.Run("call Loja.ComprarItem 0"); // the seeds cost 150 of the 100
+        Assert.Equal(100, Inv.dinheiro);
+        Assert.Single(Shop.itensCompra);
+        Assert.Equal(itens, Inv.itens.Count);
         game.Run("call Loja.VenderItem 0");
         Assert.Equal(150, Inv.dinheiro);
         Assert.DoesNotContain(foice, Inv.itens);
         Assert.Same(foice, Shop.itensCompra[1]);
-        game.Run("call Loja.ComprarItem 1");
-        Assert.Equal(100, Inv.dinheiro);
-        Assert.Contains(foice, Inv.itens);
-        game.Run("call Loja.FecharLoja");
-        Assert.False(Shop.lojaPanel.activeSelf);
-    }
-
-    [Fact]
-    public void Shop_BuysOnlyWithTheMoney()
-    {
-        game.Run("call Loja.AbrirLoja");
-        Inv.dinheiro = 19; // seeds cost 20
-        game.Run("call Loja.ComprarItem 0");
-        Assert.Equal(19, Inv.dinheiro);
-        Assert.Single(Shop.itensCompra);
-        Inv.dinheiro = 20;
         game.Run("call Loja.ComprarItem 0");
         Assert.Equal(0, Inv.dinheiro);
-        Assert.Empty(Shop.itensCompra);
-        Assert.Equal(6, Inv.itens.Count);
+        Assert.Equal(sementes, Inv.itens.Last());
+        Assert.Equal(new[] { foice }, Shop.itensCompra);
+        game.Run("call Loja.FecharLoja");
+        Assert.False(Shop.lojaPanel.activeSelf);
     }
 
     [Fact]

@@ -136,9 +136,7 @@ public class MatchTests
         // No shot with the pointer over UI, nor while building.
         g.Run("wait 1.1");
         before = Count<Bullet>();
-        UnityEngine.EventSystems.EventSystem.current.pointerOverUI = true;
-        g.Run("mouse 10 10 down", "press Fire1", "wait 0.1", "release Fire1", "mouse 10 10 up");
-        UnityEngine.EventSystems.EventSystem.current.pointerOverUI = false;
+        g.Run("mouse 10 10 down ui", "press Fire1", "wait 0.1", "release Fire1", "mouse 10 10 up");
         g.Run("call GameUI.SelecionarConstrucao1", "press Fire1", "wait 0.1", "release Fire1");
         Assert.Equal(before, Count<Bullet>());
 
@@ -225,19 +223,21 @@ public class MatchTests
     }
 
     [Fact]
-    public void PlayerHurtThenKilled()
+    public void AZombieFromBehindTheCampHurtsThenKillsThePlayer()
     {
-        var g = Match();
-        Zombie(3, 4);
-        g.Run("wait 1.5");
+        var g = Match(level: 1, delay: 1);
+        UnityEngine.Random.InitState(5); // one of the last wave's three comes from behind the camp
+        g.Run("wait 3");
+        ZombieStats behind = Engine.Objects.Select(o => o.GetComponent<ZombieStats>()).Single(z => z != null && z.transform.position.z < 0);
+        g.Run("wait 2.5");
         Assert.Equal(90, P.hp);
         Assert.Equal(0.9f, Game.Find<GameUI>().hpBarForeground.fillAmount, 3);
         Assert.True(Game.Find<GameUI>().damageMark.GetBool("DAM"));
-        P.hp = 5;
-        g.Run("wait 1");
+        g.Run("wait 9.5");
         Assert.False(P.isAlive);
         Assert.Equal(0.05f, Time.timeScale);
         Assert.True(M.cmDeathCamera.gameObject.activeSelf);
+        Assert.Same(behind.transform, M.cmDeathCamera.Follow);
         Assert.False(Game.Find<RagdollApplier>().hipsTransform.GetComponent<Rigidbody>().isKinematic);
         Assert.Contains("dead/deadText", g.Run("ui"));
         string ui = g.Run("wait 3", "ui");
@@ -246,13 +246,21 @@ public class MatchTests
     }
 
     [Fact]
-    public void ABrokenBarricadeEndsTheMatch()
+    public void ZombiesBreakTheLeftoverBarricadeThenInvadeThroughTheCurrentLevels()
     {
-        var g = Match();
-        O.levels[0].barricadas[1].hp = 10;
-        Zombie(5, 14);
-        g.Run("wait 1.5");
+        var g = Match(level: 1, delay: 1);
+        BarricadaDeFase leftover = O.levels[0].barricadas[1];
+        g.Run("wait 5");
+        Assert.True(leftover.hp < 50);
+        Assert.All(O.levels[1].barricadas, b => Assert.Equal(100, b.hp));
+        g.Run("wait 2");
+        Assert.True(leftover == null);
+        Assert.Empty(O.levels[0].barricadas);
+        Assert.False(M.gameOver);
+        Assert.DoesNotContain("Barricada Destruida !!!", g.log);
+        g.Run("wait 7.5");
         Assert.Contains("Barricada Destruida !!!", g.log);
+        Assert.Equal(1, M.gameOverReason);
         Assert.Contains("invaded/invadedText", g.Run("ui"));
         Assert.Contains("gameOverRtext: \"Os zumbis invadiram o acampamento\"", g.Run("wait 3", "ui"));
     }
@@ -338,6 +346,7 @@ public class MatchTests
     {
         var g = Match(delay: 1);
         ConstrucaoInstance near = Built(0, -5, 10.5f), far = Built(0, 0, 0);
+        Vector3 dynamite = O.levels[0].barricadas[0].transform.position;
         g.Run("wait 2.5");
         Kill(g, 2);
         Assert.Equal(200, O.levelsCoin);
@@ -346,7 +355,7 @@ public class MatchTests
         Assert.Equal(50, left.hp);
         Assert.True(near == null);
         Assert.False(far == null);
-        Assert.Contains(Engine.Objects, o => o.name == "Explosao(Clone)");
+        Assert.Equal(dynamite, Engine.Objects.Single(o => o.name == "Explosao(Clone)").transform.position);
 
         g.Run("axis Movement Y -1", "wait 2.5", "axis Movement Y 0", "wait 0.2");
         Assert.Equal(1, O.wavesSurvived);
@@ -378,7 +387,7 @@ public class MatchTests
     public void DeathTotalsHaveNoBonusAndTheAdDecidesThePay(ShowResult viewer, int times)
     {
         var g = Match();
-        Advertisement.viewerResult = viewer;
+        g.Run("ad " + viewer);
         Zombie(-8, 20);
         Zombie(3, 4);
         g.Run("call ZombieStats.Dano 1000", "wait 1");
@@ -391,20 +400,6 @@ public class MatchTests
         Assert.Equal(coins + 10 * times, Inv.Inventory.instance.coins);
         g.Run("click RewardButton");
         Assert.Equal(coins + 10 * times, Inv.Inventory.instance.coins);
-    }
-
-    [Fact]
-    public void OnlyACurrentLevelBarricadeEndsTheMatch()
-    {
-        var g = Match(level: 1);
-        g.Run("wait 0.1");
-        O.levels[0].barricadas[0].Hit(100, null);
-        g.Run("wait 0.1");
-        Assert.Empty(O.levels[0].barricadas);
-        Assert.False(M.gameOver);
-        O.levels[1].barricadas[1].Hit(100, null);
-        Assert.True(M.gameOver);
-        Assert.Equal(1, M.gameOverReason);
     }
 
     [Fact]

@@ -66,13 +66,16 @@ public class MenuTests
         g.Run("click HordeDelaySelectorPlus");
         Assert.True(Menu.HordeDelaySelectorMinus.interactable);
 
-        // Back and in again: the choices start over.
-        g.Run("click VoltarDaMatchConfigs");
+        // Back from Fase 2 and a delay of 1, and in again: the choices and their buttons start over.
+        g.Run("click HordeDelaySelectorMinus", "click levelSelectorPlus", "click VoltarDaMatchConfigs");
         Assert.False(Menu.matchConfigWindow.activeSelf);
         Assert.Equal("Jogar", Menu.jogarButtonText.text);
         g.Run("click Jogar");
         Assert.Equal(10, Menu.selectedDelay);
         Assert.Equal("Fase 1", Menu.levelSelectionText.text);
+        Assert.False(Menu.levelSelectorMinus.interactable);
+        Assert.True(Menu.HordeDelaySelectorMinus.interactable);
+        Assert.Contains("levelSelectionText: \"Fase 2\"", g.Run("click levelSelectorPlus", "ui"));
     }
 
     [Fact]
@@ -107,12 +110,10 @@ public class MenuTests
         string ui = g.Run("wait 0.1", "click Armas", "ui");
         Assert.Contains("Escopeta/dmgBar/dmg: fill 0.32", ui);
         Assert.Contains("Fuzil/precoTag/preco: \"1500\"", ui);
-        g.Run("click Fuzil/button", "wait 0.1");
+        // Two clicks in a row: the second lands on the rebuilt row, which now equips.
+        g.Run("click Fuzil/button", "click Fuzil/button");
         Assert.Equal(0, Inv.coins);
         Assert.Equal(notEquiped, Inv.armas[2].status);
-        Assert.Contains("Fuzil/button/buttonText: \"Equipar\"", g.Run("ui"));
-
-        g.Run("click Fuzil/button");
         Assert.True(Menu.weaponSlotSelection.activeSelf);
         g.Run("click selectWeapon1", "wait 0.1");
         Assert.False(Menu.weaponSlotSelection.activeSelf);
