@@ -34,25 +34,12 @@ public class ZombieAI : MonoBehaviour
         BarricadaDeFase alvo = null;
         if (!level.ImInsideYou(gameObject.GetInstanceID()))
         {
+            float menorDistancia = Mathf.Infinity;
+            alvo = MaisProxima(level.barricadas, alvo, ref menorDistancia);
             // Barricades left standing by the retreat from the level before are targets too.
-            List<BarricadaDeFase> barricadas = new List<BarricadaDeFase>(level.barricadas);
             if (Ordas.instance.levelAtual > 0)
             {
-                barricadas.AddRange(Ordas.instance.LevelAnterior().barricadas);
-            }
-            float menorDistancia = Mathf.Infinity;
-            foreach (BarricadaDeFase b in barricadas)
-            {
-                // Destroyed barricades can still be listed until they are removed.
-                if (b != null)
-                {
-                    float distancia = Vector3.Distance(transform.position, b.transform.position);
-                    if (distancia < menorDistancia)
-                    {
-                        menorDistancia = distancia;
-                        alvo = b;
-                    }
-                }
+                alvo = MaisProxima(Ordas.instance.LevelAnterior().barricadas, alvo, ref menorDistancia);
             }
         }
 
@@ -92,6 +79,25 @@ public class ZombieAI : MonoBehaviour
                 }
             }
         }
+    }
+
+    /// <summary>The barricade of the list nearer than menorDistancia (which it lowers), else alvo.</summary>
+    BarricadaDeFase MaisProxima(List<BarricadaDeFase> barricadas, BarricadaDeFase alvo, ref float menorDistancia)
+    {
+        foreach (BarricadaDeFase b in barricadas)
+        {
+            // Destroyed barricades can still be listed until they are removed.
+            if (b != null)
+            {
+                float distancia = Vector3.Distance(transform.position, b.transform.position);
+                if (distancia < menorDistancia)
+                {
+                    menorDistancia = distancia;
+                    alvo = b;
+                }
+            }
+        }
+        return alvo;
     }
 
     ConstrucaoInstance ConstrucaoNoAlcance()
