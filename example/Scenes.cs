@@ -768,6 +768,7 @@ public static class Scenes
         GameObject sementes = FarmItem("sementes", 3, 150), cenoura = FarmItem("cenoura", 4, 30);
 
         GameObject player = Obj("player", null, new Vector3(0, 0.5f, -4.5f));
+        player.tag = "Player";
         player.AddComponent<Rigidbody>();
         Box(player, Vector3.one);
 

@@ -75,16 +75,17 @@ public class Inventario : MonoBehaviour {
         }
     }
     /// <summary>
-    /// A prefab without an Item, or with no UI slot left, is logged and not shown; the add to the
-    /// list may already have happened.
+    /// A prefab without an Item is logged and not added; one with no UI slot left is added, logged
+    /// and not shown.
     /// </summary>
     public void AddItem(GameObject Item) {
         try
         {   
             Item _item = Item.GetComponent<Item>();
-            itens.Add(Item);
+            // The Item's gameObject is the prefab itself; a prefab without an Item throws here, before the add.
+            itens.Add(_item.gameObject);
             // The UI slot follows the list index, so slot i always shows item i.
-            itensUI[itens.IndexOf(Item)].texture = _item.getPreview();
+            itensUI[itens.Count - 1].texture = _item.getPreview();
         }
         catch
         {
@@ -92,16 +93,18 @@ public class Inventario : MonoBehaviour {
         }
     }
     /// <summary>
-    /// Only the first matching entry is removed; the slots after it keep their old textures while
-    /// the list shifts down.
+    /// Only the first matching entry is removed; the list shifts down, so every slot is redrawn and
+    /// those past its end are emptied.
     /// </summary>
     public void RemoveItem(GameObject Item){
         foreach (GameObject i in itens){
             if(i == Item){
-                 itensUI[itens.IndexOf(i)].texture = null;
                  itens.Remove(i);
                  break;
             }
+        }
+        for (int j = 0; j < itensUI.Count; j++) {
+            itensUI[j].texture = j < itens.Count ? itens[j].GetComponent<Item>().getPreview() : null;
         }
     }
     public void adicionarDinheiro(int valor){

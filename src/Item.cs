@@ -23,10 +23,11 @@ public class Item : MonoBehaviour {
 
     void OnTriggerEnter(Collider other)
     {
-        if (colectable)
+        // Only the player picks it up, once: the collectable goes with it.
+        if (colectable && other.tag == "Player")
         {
-            // Every trigger entry adds the item again, so repeated contact adds duplicates.
             inventario.AddItem(prefab);
+            Destroy(gameObject);
         }
     }
 }

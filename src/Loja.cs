@@ -50,11 +50,18 @@ public class Loja : MonoBehaviour
         itensCompra.Add(itensVenda[index]);
         inventario.adicionarDinheiro(itensVenda[index].GetComponent<Item>().preco);
         inventario.RemoveItem(itensVenda[index]);
-        itensUIVenda[index].texture = null;
+        // The shared list has shifted down over the sold item: its last slot empties and the rest are redrawn.
+        itensUIVenda[itensVenda.Count].texture = null;
         int i = 0;
         foreach (GameObject item in itensCompra)
         {
             itensUICompra[i].texture = item.GetComponent<Item>().getPreview();
+            i++;
+        }
+        i = 0;
+        foreach (GameObject item in itensVenda)
+        {
+            itensUIVenda[i].texture = item.GetComponent<Item>().getPreview();
             i++;
         }
     }
@@ -65,13 +72,20 @@ public class Loja : MonoBehaviour
         {
             inventario.removerDinheiro(itensCompra[index].GetComponent<Item>().preco);
             inventario.AddItem(itensCompra[index]);
-            itensUICompra[index].texture = null;
+            // The list shifts down over the bought item: its last slot empties and the rest are redrawn.
+            itensUICompra[itensCompra.Count - 1].texture = null;
             itensCompra.Remove(itensCompra[index]);
             itensVenda = inventario.itens;
             int i = 0;
             foreach (GameObject item in itensVenda)
             {
                 itensUIVenda[i].texture = item.GetComponent<Item>().getPreview();
+                i++;
+            }
+            i = 0;
+            foreach (GameObject item in itensCompra)
+            {
+                itensUICompra[i].texture = item.GetComponent<Item>().getPreview();
                 i++;
             }
         }

@@ -219,7 +219,8 @@ public class Tiles : MonoBehaviour
                         }
                     }
                 }
-                else
+                // Ground between or outside the tiles has no Placeble.
+                else if (hit.collider.gameObject.GetComponent<Placeble>() != null)
                 {
                     hit.collider.gameObject.GetComponent<Placeble>().Interagir(0);
                 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -28,6 +29,9 @@ public class FarmTests
     void ClickTile(Tile t) { Click(new Vector3(t.tilePosition.x, 0.1f, t.tilePosition.y)); }
     static GameObject Named(string name) => Engine.Objects.First(o => o.name == name);
     static string Text(string name) => Named(name).GetComponent<UnityEngine.UI.Text>().text;
+    /// <summary>Slot i shows item i's preview, and the slots past the list are empty.</summary>
+    static void Shows(List<GameObject> items, List<UnityEngine.UI.RawImage> slots) =>
+        Assert.Equal(items.Select(i => i.GetComponent<Item>().preview).Concat(Enumerable.Repeat<Texture>(null, slots.Count - items.Count)), slots.Select(s => s.texture));
 
     [Fact]
     public void Field_FillsAndToolsClearSeedsPlantAndGrownCarrotIsHarvested()
@@ -81,6 +85,8 @@ public class FarmTests
         Assert.Equal(0, Inv.handEmpty.transform.childCount);
         Assert.Equal("cenoura", Inv.itens[4].name);
         Assert.Same(Inv.cenoura.GetComponent<Item>().preview, Inv.itensUI[4].texture);
+        // Picked up once, by the player: the collectable is gone.
+        Assert.DoesNotContain(Engine.Objects, o => o.name == "cenoura");
         Assert.Contains("dinheiroUI: \"100\"", game.Run("ui"));
     }
 
@@ -101,10 +107,15 @@ public class FarmTests
         Assert.Equal(150, Inv.dinheiro);
         Assert.DoesNotContain(foice, Inv.itens);
         Assert.Same(foice, Shop.itensCompra[1]);
+        Shows(Inv.itens, Shop.itensUIVenda); // the rows shift down over the sold item
+        Shows(Inv.itens, Inv.itensUI);
         game.Run("call Loja.ComprarItem 0");
         Assert.Equal(0, Inv.dinheiro);
-        Assert.Equal(sementes, Inv.itens.Last());
+        Assert.Equal(sementes, Inv.itens.Last()); // a second copy of the starting seeds
         Assert.Equal(new[] { foice }, Shop.itensCompra);
+        Shows(Shop.itensCompra, Shop.itensUICompra);
+        Shows(Inv.itens, Shop.itensUIVenda);
+        Shows(Inv.itens, Inv.itensUI);
         game.Run("call Loja.FecharLoja");
         Assert.False(Shop.lojaPanel.activeSelf);
     }
