@@ -20,6 +20,7 @@ public static class Scenes
         // Project settings: the layer names.
         string[] layers = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "", "Ground", "Enemy", "Player", "Construction", "Barricade", "Wall" };
         Array.Copy(layers, Engine.layerNames, layers.Length);
+        // The scenes, in build order (Menu is build index 0).
         Engine.RegisterScene("Menu", Menu);
         Engine.RegisterScene("Loading", Loading);
         Engine.RegisterScene("Teste", Teste);

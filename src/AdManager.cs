@@ -20,11 +20,16 @@ public class AdManager : MonoBehaviour, IUnityAdsListener
     public static event RewardForAd onSkipReward;
 
     void Awake() {
-        // Every instance survives scene loads, but only the first one becomes the static instance.
+        // The first instance survives scene loads and becomes the static instance; a later copy
+        // (the menu loaded again) destroys itself, so one ad is heard once.
         DontDestroyOnLoad(gameObject);
         if(instance == null)
         {
             instance = this;
+        }
+        else
+        {
+            Destroy(gameObject);
         }
     }
 
@@ -104,10 +109,15 @@ public class AdManager : MonoBehaviour, IUnityAdsListener
     }
 
     /// <summary>
-    /// Finished and Failed both grant the reward. Only Skipped raises onSkipReward.
+    /// Only the rewarded video's end counts. Finished and Failed both grant the reward. Only Skipped
+    /// raises onSkipReward.
     /// </summary>
     public void OnUnityAdsDidFinish(string placementId, ShowResult showResult)
     {
+        if (placementId != "rewardedVideo")
+        {
+            return;
+        }
         // Define conditional logic for each ad completion status:
         if (showResult == ShowResult.Finished)
         {

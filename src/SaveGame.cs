@@ -75,12 +75,14 @@ public static class SaveSystem
         BinaryFormatter formatter = new BinaryFormatter(); 
         // FileMode.Create truncates the file, so every save fully rewrites it.
         path = Application.persistentDataPath + relativePath;
-        FileStream stream = new FileStream(path, FileMode.Create);
-
+        // The data is built before the file is truncated, and the stream is closed even when a step throws.
         SaveData data = new SaveData(inv);
 
-        formatter.Serialize(stream, data);
-        stream.Close();
+        using (FileStream stream = new FileStream(path, FileMode.Create))
+        {
+            formatter.Serialize(stream, data);
+            stream.Close();
+        }
     }
 
     /// <summary>
@@ -96,12 +98,14 @@ public static class SaveSystem
             {
                 BinaryFormatter formatter = new BinaryFormatter();
                 formatter.Binder = new SaveDataBinder();
-                FileStream stream = new FileStream(path, FileMode.Open);
+                // Closed even when the file cannot be read.
+                using (FileStream stream = new FileStream(path, FileMode.Open))
+                {
+                    SaveData data = formatter.Deserialize(stream) as SaveData;
+                    stream.Close();
 
-                SaveData data = formatter.Deserialize(stream) as SaveData;
-                stream.Close();
-
-                return data;
+                    return data;
+                }
                 
                 
             }

@@ -8,7 +8,7 @@ using Inv;
 
 
 /// <summary>
-/// Persistent loader. The first instance wins, but later copies are not destroyed.
+/// Persistent loader. The first instance wins, and later copies destroy themselves.
 /// </summary>
 public class SceneLoader : MonoBehaviour
 {
@@ -24,6 +24,10 @@ public class SceneLoader : MonoBehaviour
         if (instance == null)
         {
             instance = this;
+        }
+        else
+        {
+            Destroy(gameObject);
         }
     }
 
@@ -54,9 +58,8 @@ public class SceneLoader : MonoBehaviour
 
     public void LoadScene(int index)
     {
-        // The index argument is not used; this always loads the scene at position 0 among the
-        // loaded scenes.
-        StartCoroutine(LoadSceneCoroutine(SceneManager.GetSceneAt(0).name));
+        // Loads the scene at that index in the build settings.
+        StartCoroutine(LoadSceneCoroutine(SceneUtility.GetScenePathByBuildIndex(index)));
         
     }
 

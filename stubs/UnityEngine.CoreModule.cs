@@ -30,7 +30,9 @@ namespace UnityEngine
         /// <summary>The live objects of the loaded scenes, in creation order.</summary>
         public static IEnumerable<GameObject> Objects { get { return objects.Where(o => !o.destroyed).ToList(); } }
 
-        public static void RegisterScene(string name, Action builder) { builders[name] = builder; }
+        /// <summary>The build settings' scene list: the scenes in the order they are registered.</summary>
+        internal static readonly List<string> buildOrder = new List<string>();
+        public static void RegisterScene(string name, Action builder) { if (!builders.ContainsKey(name)) buildOrder.Add(name); builders[name] = builder; }
         public static bool HasScene(string name) { return builders.ContainsKey(name); }
 
         /// <summary>Loads a scene at once: every object not kept by DontDestroyOnLoad goes, then the builder runs.</summary>
@@ -1044,11 +1046,6 @@ namespace UnityEngine
 
 namespace UnityEngine.SceneManagement
 {
-    public struct Scene
-    {
-        public string name { get; internal set; }
-    }
-
     public static class SceneManager
     {
         /// <summary>Done on a later frame, once the old scene is gone and the host's builder has run.</summary>
@@ -1058,7 +1055,11 @@ namespace UnityEngine.SceneManagement
             Engine.LoadSceneAsync(sceneName, op);
             return op;
         }
+    }
 
-        public static Scene GetSceneAt(int index) { return new Scene { name = Engine.sceneName }; }
+    public static class SceneUtility
+    {
+        /// <summary>A scene's path is its name here, which LoadSceneAsync takes.</summary>
+        public static string GetScenePathByBuildIndex(int buildIndex) { return Engine.buildOrder[buildIndex]; }
     }
 }

@@ -279,9 +279,12 @@ public class MatchTests
         string ui = g.Run("wait 4", "ui");
         Assert.Contains("totalCoin: \"+10\"", ui);
         Assert.Contains("rewardCoin: \"20\"", ui);
+        g.Run("call AdManager.ShowInterstitialAd", "wait 0.5"); // not the rewarded video: no pay
+        Assert.Equal(("Teste", coins), (Engine.sceneName, Inv.Inventory.instance.coins));
         g.Run("click RewardButton", "wait 0.5");
         Assert.Equal("Menu", Engine.sceneName);
         Assert.Equal(coins + 20, Inv.Inventory.instance.coins);
+        Assert.Equal((1, 1), (Count<AdManager>(), Count<SceneLoader>())); // the menu's second visit keeps one of each
         new Game("Menu", g.saveFolder);
         Assert.Equal(coins + 20, Inv.Inventory.instance.coins);
     }

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.Advertisements;
 using UnityEngine.Purchasing;
@@ -175,6 +176,9 @@ public class MenuTests
         }
         finally { Console.SetError(stderr); }
         Assert.Equal("", errors.ToString());
+        // The unreadable file is not held open.
+        string save = Path.Combine(folder, "saveGame.zombieinvaders");
+        Assert.DoesNotContain(save, new DirectoryInfo("/proc/self/fd").GetFileSystemInfos().Select(fd => fd.LinkTarget));
         Assert.Equal(0, Inv.coins);
         Assert.True(Inv.showAds);
         Assert.Equal((equiped, 1), (Inv.armas[0].status, Inv.armas[0].equipedSlot));
@@ -226,5 +230,8 @@ public class MenuTests
         g.Run("wait 4");
         Assert.Equal("Teste", Engine.sceneName);
         Assert.False(Advertisement.Banner.isShowing);
+        SceneLoader.instance.LoadScene(0); // by build index: the menu
+        g.Run("wait 0.1");
+        Assert.Equal("Menu", Engine.sceneName);
     }
 }
