@@ -28,8 +28,8 @@ public class BarbedWire : MonoBehaviour
         if (!construcaoInstance.instancingMode)
         {
             if(playerNoArame == true || zumbisNoArame.Count > 0) { danoTimer += Time.deltaTime; }
-            else { danoTimer = 60/cadencia; }
-            if (danoTimer > 60/cadencia)
+            else { danoTimer = 60f/cadencia; }
+            if (danoTimer > 60f/cadencia)
             {
                 // Zombies destroyed while inside never fire OnTriggerExit, so null entries are
                 // dropped before use.

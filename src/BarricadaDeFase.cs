@@ -30,7 +30,10 @@ public class BarricadaDeFase : MonoBehaviour
         if (Player.instance != null)
         {
 
-            hpBar.transform.LookAt(Camera.main.transform);
+            if (hpBar != null)
+            {
+                hpBar.transform.LookAt(Camera.main.transform);
+            }
             // The fill bar is refreshed only every hpFrameRate frames to spare per-frame UI
             // updates.
             if (frameCounter > hpFrameRate && hpBar != null)

@@ -127,6 +127,13 @@ public class GameUI : MonoBehaviour
         PlayerStatus.onPhit+=PlayerDamged;
     }
 
+    // The events are static and outlive the scene: a destroyed UI is taken off them.
+    void OnDestroy()
+    {
+        MatchController.onPlayerLoaded -= LateStart;
+        PlayerStatus.onPhit -= PlayerDamged;
+    }
+
     public void PlayerDamged()
     {
         damageMark.SetTrigger("DAM");
@@ -332,11 +339,6 @@ public class GameUI : MonoBehaviour
             
         }
 
-        if(retreatTextTimer> retreatTextTime)
-        {
-            retreatObject.gameObject.SetActive(false);
-        }
-
         if (Ordas.instance.retreating)
         {
             retreatObject.gameObject.SetActive(true);
@@ -345,6 +347,12 @@ public class GameUI : MonoBehaviour
         else
         {
             retreatTextTimer=0;
+            retreatObject.gameObject.SetActive(false);
+        }
+
+        // After the retreat's own line, so the text stays hidden once its time is up.
+        if(retreatTextTimer> retreatTextTime)
+        {
             retreatObject.gameObject.SetActive(false);
         }
 
@@ -469,7 +477,8 @@ public class GameUI : MonoBehaviour
         construcoesWheelOpen = true;
 
         //Verificar se tem material pra renderizar os botões como interativo ou não
-        if(Construcoes.instance.construcoes[0].custo>PlayerStatus.instance.materials)
+        // A slot with no construction configured stays disabled.
+        if(Construcoes.instance.construcoes.Count < 1 || Construcoes.instance.construcoes[0].custo>PlayerStatus.instance.materials)
         {
             construcao1.interactable = false;
         }
@@ -478,7 +487,7 @@ public class GameUI : MonoBehaviour
             construcao1.interactable =true;
         }
 
-        if(Construcoes.instance.construcoes[1].custo>PlayerStatus.instance.materials)
+        if(Construcoes.instance.construcoes.Count < 2 || Construcoes.instance.construcoes[1].custo>PlayerStatus.instance.materials)
         {
             construcao2.interactable = false;
         }
@@ -487,7 +496,7 @@ public class GameUI : MonoBehaviour
             construcao2.interactable =true;
         }
 
-        if(Construcoes.instance.construcoes[2].custo>PlayerStatus.instance.materials)
+        if(Construcoes.instance.construcoes.Count < 3 || Construcoes.instance.construcoes[2].custo>PlayerStatus.instance.materials)
         {
             construcao3.interactable = false;
         }

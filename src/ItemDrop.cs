@@ -25,6 +25,8 @@ public class ItemDrop : MonoBehaviour
     }
 
     void OnTriggerEnter(Collider collision){
+        // Only the player collects the drop.
+        if(collision.tag != "Player") return;
         if(tipo==TipoItem.moeda)
         {
             PlayerStatus.instance.coins+=quantidade*2;

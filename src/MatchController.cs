@@ -11,6 +11,7 @@ public class MatchController : MonoBehaviour
     public int levelStart = 1;
     public int preparationTime = 10;
     private GameObject playerInstance;
+    private bool playerLoadedSent;
 
     public bool gameOver;
     public bool deathOver;
@@ -87,10 +88,10 @@ public class MatchController : MonoBehaviour
 
     void Update()
     {
-        // This check passes every frame once the player is loaded, so onPlayerLoaded subscribers
-        // are called repeatedly, not once.
-        if (playerInstance != null && PlayerStatus.instance.isLoaded())
+        // onPlayerLoaded is raised once, on the first frame the player is loaded.
+        if (playerInstance != null && !playerLoadedSent && PlayerStatus.instance.isLoaded())
         {
+            playerLoadedSent = true;
             if (onPlayerLoaded != null)
             {
                 onPlayerLoaded();

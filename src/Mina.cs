@@ -51,8 +51,8 @@ public class Mina : MonoBehaviour {
             }
         }
 
-        // Damage is applied only while the frame counter is below five, so each target entering
-        // the blast is hit at most once, during the first frames after detonation.
+        // Damage is applied only while the counter is below five, so each target entering the
+        // blast is hit at most once, during the first physics steps after detonation.
         if (frameCounter < 5 && detonated) {
             if (other.transform.tag == "Zombie") {
                 if (other.transform.TryGetComponent(out ZombieStats zS)) {
@@ -71,12 +71,14 @@ public class Mina : MonoBehaviour {
     void Start() {
     }
 
-    void LateUpdate() {
+    // Counted in physics steps, which raise the trigger messages, so a high frame rate cannot end
+    // the window before a step has run.
+    void FixedUpdate() {
         if (detonated) {
             frameCounter++;
         }
 
-        // The trigger stays enabled one or two frames past the damage window and is then switched
+        // The trigger stays enabled one or two steps past the damage window and is then switched
         // off for good.
         if (frameCounter > 6) {
             explosiontrigger.enabled = false;

@@ -83,6 +83,11 @@ public class Ordas : MonoBehaviour {
         Level.EnterLevelZone += EnterLevelZone;
     }
 
+    // The event is static and outlives the scene.
+    void OnDestroy() {
+        Level.EnterLevelZone -= EnterLevelZone;
+    }
+
     /// <summary>
     /// Queued zombies spawn once the shared timer passes their delay, at most one per frame, and
     /// the timer resets only when the queue empties.
@@ -210,7 +215,7 @@ public class Ordas : MonoBehaviour {
                 }
                 Destroy(b.gameObject);
 
-                Collider[] colliders = Physics.OverlapSphere(b.transform.position, retreatExplosionRadius, ~LayerMask.NameToLayer("Construction"));
+                Collider[] colliders = Physics.OverlapSphere(b.transform.position, retreatExplosionRadius, LayerMask.GetMask("Construction"));
                 foreach (var item in colliders) {
                     if (item.TryGetComponent(out ConstrucaoInstance construcaoInstance)) {
                         // Dealing hp + 1 damage guarantees the construction is destroyed.

@@ -832,7 +832,11 @@ namespace UnityEngine
         public bool GetBool(string name) { return parameters.TryGetValue(name, out object v) && (bool)v; }
         public void SetFloat(string name, float value) { parameters[name] = value; }
         public float GetFloat(string name) { return parameters.TryGetValue(name, out object v) ? (float)v : 0f; }
-        public void SetTrigger(string name) { parameters[name] = true; }
+        public void SetTrigger(string name)
+        {
+            if (destroyed) throw new MissingReferenceException("The object of type 'Animator' has been destroyed but you are still trying to access it.");
+            parameters[name] = true;
+        }
     }
 
     public class AudioClip : Object

@@ -167,6 +167,7 @@ public class MatchTests
     public void BuildingPlacesTurnsAndPays()
     {
         var g = Match();
+        Construcoes.instance.construcoes.RemoveAt(2); // a wheel configured with two
         g.Run("wait 0.1", "press Construction wheel", "wait 0.05", "click construcao1", Mouse(Vector3.zero, "down"), "wait 0.05");
         Assert.Same(Construcoes.instance.instancingMaterial, Game.Find<BarbedWire>().GetComponent<Renderer>().material);
         g.Run(Mouse(new Vector3(3, 0, 0)), "wait 0.05", Mouse(new Vector3(3, 0, 0), "up"), "wait 0.05");
@@ -181,6 +182,8 @@ public class MatchTests
         P.materials = 120;
         g.Run("release Construction wheel", "press Construction wheel", "wait 0.05");
         Assert.Contains("construcao2 is not interactable", g.Run("click construcao2"));
+        Assert.Contains("construcao3 is not interactable", g.Run("click construcao3"));
+        Assert.True(Game.Find<GameUI>().PcConstrucoesWheel.activeSelf);
     }
 
     [Fact]
@@ -243,6 +246,11 @@ public class MatchTests
         string ui = g.Run("wait 3", "ui");
         Assert.Contains("gameOverRtext: \"Você morreu\"", ui);
         Assert.Equal(1, Time.timeScale);
+
+        // Restarted, the new match's HUD marks a hit; the old one's is gone.
+        g.Run("click gameOverScreen/Restart", "wait 0.5");
+        P.Dano(10, P.transform);
+        Assert.True(Game.Find<GameUI>().damageMark.GetBool("DAM"));
     }
 
     [Fact]
