@@ -215,7 +215,7 @@ public class Ordas : MonoBehaviour {
                 }
                 Destroy(b.gameObject);
 
-                Collider[] colliders = Physics.OverlapSphere(b.transform.position, retreatExplosionRadius, LayerMask.GetMask("Construction"));
+                Collider[] colliders = Physics.OverlapSphere(b.transform.position, retreatExplosionRadius, 1 << LayerMask.NameToLayer("Construction"));
                 foreach (var item in colliders) {
                     if (item.TryGetComponent(out ConstrucaoInstance construcaoInstance)) {
                         // Dealing hp + 1 damage guarantees the construction is destroyed.
