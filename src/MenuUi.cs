@@ -531,8 +531,8 @@ public class MenuUi : MonoBehaviour
 
         // The bars are normalised against fixed maxima. Example: 25 damage × 8 pellets / 500 = 0.4
         // fill. Values above the maximum clamp to a full bar.
-        itemStore.dmg.fillAmount = (arma.arma.Damage * arma.arma.pellets) * 1f / dmgRateVirtuaMax;
-        itemStore.fireRate.fillAmount = arma.arma.fireRate * 1f / fireRateVirtuaMax;
+        itemStore.dmg.fillAmount = (arma.arma.Damage * arma.arma.pellets) / dmgRateVirtuaMax;
+        itemStore.fireRate.fillAmount = arma.arma.fireRate / fireRateVirtuaMax;
 
         if (arma.status == Inv.Inventory.ItemStatus.notPurchased)
         {

@@ -131,7 +131,7 @@ public class Ordas : MonoBehaviour {
                         levelsSurvived++;
                         // Example with multiplier 100: leaving level 0 gives 1 * 100 * 2 = 200
                         // coins.
-                        levelsCoin += ((int)(levelAtual+1)*levelCoinGeneratorMultiplier)*2;
+                        levelsCoin += ((levelAtual+1)*levelCoinGeneratorMultiplier)*2;
                         //call retreat
                         CallRetreat();
                         levelAtual++;
@@ -166,7 +166,7 @@ public class Ordas : MonoBehaviour {
             else {
                 //signal win
                 levelsSurvived++;
-                levelsCoin += ((int)(levelAtual + 1) * levelCoinGeneratorMultiplier)*2;
+                levelsCoin += ((levelAtual + 1) * levelCoinGeneratorMultiplier)*2;
                 MatchController.instance.Win();
             }
         }
