@@ -79,8 +79,6 @@ public class Construcoes : MonoBehaviour
         }
         else if (modoConfirmar)
         {
-            Vector3 mousePosition = Input.mousePosition;
-            mousePosition.z = Camera.main.nearClipPlane;
             Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out RaycastHit hit, 100, layers);
             // Y is fixed to 0 so the preview turns toward the cursor on the horizontal plane.
             instanceObject.transform.LookAt(new Vector3(hit.point.x, 0, hit.point.z));

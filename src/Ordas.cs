@@ -114,10 +114,9 @@ public class Ordas : MonoBehaviour {
         // next level's start wave is reached, a retreat to the next level.
         if (zumbisVivos <= 0 && !ordaQueued && !retreating) {
 
-            int lvls = levels.Count;
             int cLvlUp = levelAtual + 1;
 
-            if (cLvlUp >= lvls) {
+            if (cLvlUp >= levels.Count) {
                 ordaQueued = true;
                 preparacaoTimer = 0;
                 wavesSurvived++;

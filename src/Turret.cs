@@ -43,8 +43,7 @@ public class Turret : MonoBehaviour
     /// </summary>
     private void OnTriggerEnter(Collider other)
     {
-        ZombieStats ens;
-        if (other.transform.tag == "Zombie" && other.transform.TryGetComponent(out ens))
+        if (other.transform.tag == "Zombie" && other.transform.TryGetComponent(out ZombieStats _))
         {
 
             if(aimTarget == null)
@@ -59,8 +58,7 @@ public class Turret : MonoBehaviour
 
     private void OnTriggerExit(Collider other)
     {
-        ZombieStats ens;
-        if (other.transform.tag == "Zombie" && other.transform.TryGetComponent(out ens))
+        if (other.transform.tag == "Zombie" && other.transform.TryGetComponent(out ZombieStats _))
         {
             targetsOnSight -= 1;
         }

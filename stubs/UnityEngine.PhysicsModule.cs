@@ -258,7 +258,6 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public float fieldOfView = 60;
-        public float nearClipPlane = 0.3f;
         public const int pixelWidth = 1920, pixelHeight = 1080;
 
         /// <summary>The enabled camera tagged MainCamera.</summary>
