@@ -35,12 +35,12 @@ public class BarbedWire : MonoBehaviour
                 // dropped before use.
                 zumbisNoArame.RemoveAll(item => item == null);
                 if (playerNoArame == true) { PlayerStatus.instance.Dano(playerDano, transform); }
-                foreach (ZombieStats zumbiZumbi in zumbisNoArame)
+                foreach (ZombieStats zumbi in zumbisNoArame)
                 {
-                    zumbiZumbi.Dano(dano);
+                    zumbi.Dano(dano);
                     // The wire wears down by a share of each zombie's construction damage, e.g. 10
                     // * 0.3 = 3 hp per tick.
-                    construcaoInstance.Hit(zumbiZumbi.zombieAI.danoAconstrucao * danoSofridoMult);
+                    construcaoInstance.Hit(zumbi.zombieAI.danoAconstrucao * danoSofridoMult);
                 }
                 danoTimer = 0;
             }
@@ -60,21 +60,21 @@ public class BarbedWire : MonoBehaviour
 
     void OnTriggerEnter(Collider other)
     {
-        if (other.transform.TryGetComponent<ZombieStats>(out ZombieStats zumbiZumbi))
+        if (other.transform.TryGetComponent<ZombieStats>(out ZombieStats zumbi))
         {
             // Divides the agent's current speed, so entering twice before exiting slows to a
             // hundredth; exit restores ZombieStats.speed, not the divided value.
-            zumbiZumbi.gameObject.GetComponent<UnityEngine.AI.NavMeshAgent>().speed = zumbiZumbi.gameObject.GetComponent<UnityEngine.AI.NavMeshAgent>().speed / 10;
-            zumbisNoArame.Add(zumbiZumbi);
+            zumbi.gameObject.GetComponent<UnityEngine.AI.NavMeshAgent>().speed = zumbi.gameObject.GetComponent<UnityEngine.AI.NavMeshAgent>().speed / 10;
+            zumbisNoArame.Add(zumbi);
         }
         if(other.transform.tag == "Player") { playerNoArame = true; }
     }
     void OnTriggerExit(Collider other)
     {
-        if (other.transform.TryGetComponent<ZombieStats>(out ZombieStats zumbiZumbi))
+        if (other.transform.TryGetComponent<ZombieStats>(out ZombieStats zumbi))
         {
-            zumbiZumbi.gameObject.GetComponent<UnityEngine.AI.NavMeshAgent>().speed = zumbiZumbi.speed;
-            zumbisNoArame.Remove(zumbiZumbi);
+            zumbi.gameObject.GetComponent<UnityEngine.AI.NavMeshAgent>().speed = zumbi.speed;
+            zumbisNoArame.Remove(zumbi);
         }
         if (other.transform.tag == "Player") { playerNoArame = false; }
     }

@@ -79,13 +79,13 @@ public class Bullet : MonoBehaviour
                 {
                     // Damage scales with current speed over bulletVelocity/mass; e.g.
                     // bulletVelocity 100, mass 1, speed 50 gives half Damage.
-                    float a = (arma.bulletVelocity / GetComponent<Rigidbody>().mass);
-                    zumbizera.Dano(arma.Damage * GetComponent<Rigidbody>().velocity.magnitude / a);
+                    float fullDamageSpeed = (arma.bulletVelocity / GetComponent<Rigidbody>().mass);
+                    zumbizera.Dano(arma.Damage * GetComponent<Rigidbody>().velocity.magnitude / fullDamageSpeed);
                 }
                 else
                 {
-                    float a = (turret.bulletVelocity / GetComponent<Rigidbody>().mass);
-                    zumbizera.Dano(turret.Damage * GetComponent<Rigidbody>().velocity.magnitude / a);
+                    float fullDamageSpeed = (turret.bulletVelocity / GetComponent<Rigidbody>().mass);
+                    zumbizera.Dano(turret.Damage * GetComponent<Rigidbody>().velocity.magnitude / fullDamageSpeed);
                 }
             }
             else

@@ -78,10 +78,10 @@ public class Inventario : MonoBehaviour {
     /// A prefab without an Item is logged and not added; one with no UI slot left is added, logged
     /// and not shown.
     /// </summary>
-    public void AddItem(GameObject Item) {
+    public void AddItem(GameObject item) {
         try
         {   
-            Item _item = Item.GetComponent<Item>();
+            Item _item = item.GetComponent<Item>();
             // The Item's gameObject is the prefab itself; a prefab without an Item throws here, before the add.
             itens.Add(_item.gameObject);
             // The UI slot follows the list index, so slot i always shows item i.
@@ -96,9 +96,9 @@ public class Inventario : MonoBehaviour {
     /// Only the first matching entry is removed; the list shifts down, so every slot is redrawn and
     /// those past its end are emptied.
     /// </summary>
-    public void RemoveItem(GameObject Item){
+    public void RemoveItem(GameObject item){
         foreach (GameObject i in itens){
-            if(i == Item){
+            if(i == item){
                  itens.Remove(i);
                  break;
             }

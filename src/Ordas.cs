@@ -114,9 +114,9 @@ public class Ordas : MonoBehaviour {
         // next level's start wave is reached, a retreat to the next level.
         if (zumbisVivos <= 0 && !ordaQueued && !retreating) {
 
-            int cLvlUp = levelAtual + 1;
+            int proximoLevel = levelAtual + 1;
 
-            if (cLvlUp >= levels.Count) {
+            if (proximoLevel >= levels.Count) {
                 ordaQueued = true;
                 preparacaoTimer = 0;
                 wavesSurvived++;
@@ -126,7 +126,7 @@ public class Ordas : MonoBehaviour {
             else {
                     // The retreat fires one wave before the next level's start wave, so levels are
                     // numbered against waves starting from one.
-                    if ((ordaAtual + 1) >= (levels[cLvlUp].startWave - 1)) {
+                    if ((ordaAtual + 1) >= (levels[proximoLevel].startWave - 1)) {
                         levelsSurvived++;
                         // Example with multiplier 100: leaving level 0 gives 1 * 100 * 2 = 200
                         // coins.
