@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Farm scene: field, inventory, shop, calendar and growth, camera (JOBS 21-25).</summary>
+/// <summary>Farm scene: field, inventory, shop, calendar and growth, camera.</summary>
 public class FarmTests
 {
     readonly Game game = new Game("Farm");

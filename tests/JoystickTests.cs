@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Joystick scene: the four on-screen joysticks and the example body (JOBS 26).</summary>
+/// <summary>Joystick scene: the four on-screen joysticks and the example body.</summary>
 public class JoystickTests
 {
     readonly Game game = new Game("Joystick");

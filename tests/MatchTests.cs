@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.Advertisements;
 using Xunit;
 
-/// <summary>The match's jobs (JOBS.md 9–20) on the Teste scene, then the rules they rest on.</summary>
+/// <summary>The match on the Teste scene: what a player does in it, then the rules it rests on.</summary>
 public class MatchTests
 {
     static Ordas O { get { return Ordas.instance; } }

@@ -8,7 +8,7 @@ using Xunit;
 using Inv;
 using static Inv.Inventory.ItemStatus;
 
-/// <summary>The menu's jobs (JOBS.md 1–8), driven through the host's commands on the Menu scene.</summary>
+/// <summary>The menu, driven through the host's commands on the Menu scene.</summary>
 public class MenuTests
 {
     static Inventory Inv { get { return Inventory.instance; } }
