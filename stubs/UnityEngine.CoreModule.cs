@@ -235,6 +235,12 @@ namespace UnityEngine
         public static bool operator !=(Object a, Object b) { return !(a == b); }
         public override bool Equals(object other) { return other is Object o ? this == o : (other == null && destroyed); }
         public override int GetHashCode() { return instanceId; }
+
+        /// <summary>A destroyed object throws when it is used, as Unity's do.</summary>
+        internal void CheckAlive()
+        {
+            if (destroyed) throw new MissingReferenceException("The object of type '" + GetType().Name + "' has been destroyed but you are still trying to access it.");
+        }
         public static implicit operator bool(Object o) { return o != null; }
 
         public static T Instantiate<T>(T original) where T : Object { return Clone(original, null, null, null); }
@@ -417,7 +423,7 @@ namespace UnityEngine
 
         public void SetActive(bool value)
         {
-            if (destroyed) throw new MissingReferenceException("The object of type 'GameObject' has been destroyed but you are still trying to access it.");
+            CheckAlive();
             activeSelfInternal = value;
             if (value && !Engine.Loading && !isPrefab) AwakeComponents();
         }
@@ -441,11 +447,6 @@ namespace UnityEngine
             if (c is MonoBehaviour) Serializer.Defaults(c);
             if (c is MonoBehaviour mb && !Engine.Loading && !isPrefab && activeInHierarchy) { mb.awoken = true; mb.Call("Awake"); }
             return c;
-        }
-
-        internal void CheckAlive()
-        {
-            if (destroyed) throw new MissingReferenceException("The object of type 'GameObject' has been destroyed but you are still trying to access it.");
         }
 
         public T GetComponent<T>() { CheckAlive(); foreach (Component c in components) if (c is T t) return t; return default(T); }
@@ -477,7 +478,7 @@ namespace UnityEngine
     {
         GameObject owner;
         public GameObject gameObject { get { return owner; } internal set { owner = value; } }
-        public Transform transform { get { if (destroyed && !(this is Transform)) throw new MissingReferenceException("The object of type '" + GetType().Name + "' has been destroyed but you are still trying to access it."); return owner.transform; } }
+        public Transform transform { get { if (!(this is Transform)) CheckAlive(); return owner.transform; } }
         public override string name { get { return owner.name; } set { owner.name = value; } }
         public string tag { get { return owner.tag; } set { owner.tag = value; } }
         public T GetComponent<T>() { return owner.GetComponent<T>(); }
@@ -832,11 +833,7 @@ namespace UnityEngine
         public bool GetBool(string name) { return parameters.TryGetValue(name, out object v) && (bool)v; }
         public void SetFloat(string name, float value) { parameters[name] = value; }
         public float GetFloat(string name) { return parameters.TryGetValue(name, out object v) ? (float)v : 0f; }
-        public void SetTrigger(string name)
-        {
-            if (destroyed) throw new MissingReferenceException("The object of type 'Animator' has been destroyed but you are still trying to access it.");
-            parameters[name] = true;
-        }
+        public void SetTrigger(string name) { CheckAlive(); parameters[name] = true; }
     }
 
     public class AudioClip : Object
